@@ -1,0 +1,18 @@
+/*
+ * Holds a login pair, and IsAuthDataExists is true only when both the username and the password
+ * contain non-whitespace text.
+ */
+using System.Diagnostics.CodeAnalysis;
+
+namespace telmeRex.API.Shared.Models;
+
+public class ApiAuthorizationData : IApiAuthorizationData
+{
+    [MaybeNull]
+    public string Username { get; set; }
+
+    [MaybeNull]
+    public string Password { get; set; }
+    
+    public bool IsAuthDataExists() => !string.IsNullOrWhiteSpace(Username) && !string.IsNullOrWhiteSpace(Password);
+}

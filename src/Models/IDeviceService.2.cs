@@ -1,0 +1,11 @@
+/*
+ * Looks up a device by serial number; UserDeviceAuthFilter forbids the request when the result is
+ * null.
+ */
+namespace telmeRex.API.Shared.Models
+{
+    public interface IDeviceService
+    {
+        DeviceModel GetDevice(string serialNumber);
+    }
+}

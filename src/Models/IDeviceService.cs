@@ -1,0 +1,11 @@
+/*
+ * Looks up a device by serial number and checks whether a restaurant is available to terminals.
+ */
+namespace telmeRex.API.Shared.Models;
+
+public interface IDeviceService
+{
+    DeviceModel GetDevice( string serialNumber );
+
+    bool IsRestaurantAvailableForTerminal( int restaurantId );
+}

@@ -1,0 +1,10 @@
+/*
+ * Finds a user by user name; both auth filters forbid the request when it returns null.
+ */
+namespace telmeRex.API.Shared.Models
+{
+    public interface IUserGetService
+    {
+        UserModel GetByUserName(string username);
+    }
+}

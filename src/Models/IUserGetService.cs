@@ -1,0 +1,9 @@
+/*
+ * Looks up a user model by user name.
+ */
+namespace telmeRex.API.Shared.Models;
+
+public interface IUserGetService
+{
+    UserModel GetByUserName( string username );
+}

@@ -1,0 +1,35 @@
+/*
+ * Enumerates HTTP methods, each carrying a Description attribute with a readable explanation.
+ */
+using System.ComponentModel;
+
+namespace telmeRex.API.Shared.RestApi
+{
+    /// <summary>
+    /// Each value is a distinct power of two from 1 to 64, so members can be combined as bits.
+    /// Declaration order differs from value order: Head is 16, Patch 32 and Options 64.
+    /// </summary>
+    public enum HttpVerbs
+    {
+        [Description("Retrieves the information or entity that is identified by the URI of the request.")]
+        Get = 1,
+
+        [Description("Posts a new entity as an addition to a URI.")]
+        Post = 2,
+
+        [Description("Replaces an entity that is identified by a URI.")]
+        Put = 4,
+
+        [Description("Requests that a specified URI be deleted.")]
+        Delete = 8,
+
+        [Description("Represents a request for information about the communication options available on the request/response chain identified by the Request-URI.")]
+        Options = 64,
+
+        [Description("Retrieves the message headers for the information or entity that is identified by the URI of the request.")]
+        Head = 16,
+
+        [Description("Requests that a set of changes described in the request entity be applied to the resource identified by the Request- URI.")]
+        Patch = 32
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * Typed client for the restaurant service. It only supplies the restaurant base address; requests
+ * and token handling come from TelmeRexApiHttpClient.
+ */
+using System.Net.Http;
+using telmeRex.API.Shared.Models;
+
+namespace telmeRex.API.Shared.RestApi;
+
+public sealed class RestaurantApiHttpClient : TelmeRexApiHttpClient
+{
+    protected override string BaseAddress => ApiDomainsSettings.RestaurantApi;
+
+    public RestaurantApiHttpClient(HttpClient httpClient, IApiDomainsSettings apiDomainsSettings, IApiAuthorizationTokens tokens, IApiAuthorizationData authorizationData)
+        : base(httpClient, apiDomainsSettings, tokens, authorizationData) { }
+}

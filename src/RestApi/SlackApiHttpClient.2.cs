@@ -1,0 +1,46 @@
+/*
+ * Posts chat messages to a webhook through an HttpClient supplied by DI. The constructor applies
+ * the base address from ISlackApiSettings once, and SendWebhookMessage posts a channel, username
+ * and text body to a path built from the webhook token.
+ */
+#nullable enable
+
+using System.Net.Http;
+using System.Threading.Tasks;
+using telmeRex.API.Shared.Models;
+
+namespace telmeRex.API.Shared.RestApi;
+
+public class SlackApiHttpClient : CommonHttpClient
+{
+    protected readonly ISlackApiSettings ApiSettings;
+
+    /// <summary>
+    /// Read in this constructor, so an override runs before a subclass constructor body and must
+    /// not use fields set there.
+    /// </summary>
+    protected virtual string BaseAddress => ApiSettings.SlackWebhookApi;
+
+    public SlackApiHttpClient(HttpClient httpClient, ISlackApiSettings apiSettings)
+        : base(httpClient)
+    {
+        ApiSettings = apiSettings;
+        ConfigureHttpClient();
+    }
+
+    private void ConfigureHttpClient()
+    {
+        // A blank address leaves HttpClient.BaseAddress as it was, so the relative webhook path
+        // then needs an address set elsewhere.
+        if (!string.IsNullOrWhiteSpace(BaseAddress))
+        {
+            HttpClient.BaseAddress = new System.Uri(BaseAddress);
+        }
+    }
+
+    private async Task<string> Post<T>(T data, string url) =>
+        await Post<T, string>(data, url, true, false);
+
+    public async Task<string> SendWebhookMessage(string message, string channel, string username) =>
+        await Post(new { channel, username, text = message }, "services/" + ApiSettings.SlackWebhookToken);
+}
