@@ -12,15 +12,8 @@ using System.Security.Claims;
 
 namespace telmeRex.API.Shared.Auth;
 
-public class UserAuthFilter : AuthorizeAttribute, IAuthorizationFilter
+public partial class UserAuthFilter : AuthorizeAttribute, IAuthorizationFilter
 {
-    private readonly IUserGetService _userService;
-
-    public UserAuthFilter(IUserGetService userService)
-    {
-        _userService = userService;
-    }
-
     public void OnAuthorization(AuthorizationFilterContext context)
     {
         if (context.HttpContext.User.Identity is null || !context.HttpContext.User.Identity.IsAuthenticated || context.HttpContext.User.FindFirstValue(ClaimTypes.Role) == "Terminal")

@@ -14,7 +14,7 @@ namespace telmeRex.API.Shared.Auth
     /// <summary>
     /// Auth filter that allows device with QR payments only
     /// </summary>
-    public class UserDeviceAuthFilter : AuthorizeAttribute, IAuthorizationFilter
+    public partial class UserDeviceAuthFilter : AuthorizeAttribute, IAuthorizationFilter
     {
         private readonly IUserGetService _userService;
         private readonly IDeviceService _deviceService;
@@ -23,38 +23,6 @@ namespace telmeRex.API.Shared.Auth
         {
             _userService = userService;
             _deviceService = deviceService;
-        }
-
-        public void OnAuthorization(AuthorizationFilterContext context)
-        {
-            if (context.HttpContext.User.Identity is not { IsAuthenticated: true })
-                return;
-
-            // The Name claim serves both branches: it is a device serial number for terminals and
-            // a user name otherwise.
-            var username = context.HttpContext.User.FindFirstValue(ClaimTypes.Name);
-
-            if (context.HttpContext.User.FindFirstValue(ClaimTypes.Role) == "Terminal")
-            {
-                var device = _deviceService.GetDevice(username);
-
-                // A terminal passes only if its device exists, is not deleted and has QR payment
-                // switched on.
-                if (device == null || device.IsDeleted || !device.IsQrPaymentActive)
-                    context.Result = new StatusCodeResult(StatusCodes.Status403Forbidden);
-            }
-            else
-            {
-                var user = _userService.GetByUserName(username);
-
-                // This is the same account rule as UserAuthFilter: the user is missing or deleted,
-                // or has the CH role with a staff deletion flag that is true or null.
-                if(user == null || user.UserIsDeleted || 
-                    (user.Roles.Contains("CH") && user.StaffIsDeleted.GetValueOrDefault(true)))
-                {
-                    context.Result = new StatusCodeResult(StatusCodes.Status403Forbidden);
-                }
-            }
         }
     }
 }

@@ -12,17 +12,8 @@ using System.Security.Claims;
 
 namespace telmeRex.API.Shared.Auth;
 
-public class UserDeviceAuthFilter : AuthorizeAttribute, IAuthorizationFilter
+public partial class UserDeviceAuthFilter : AuthorizeAttribute, IAuthorizationFilter
 {
-    private readonly IUserGetService _userService;
-    private readonly IDeviceService _deviceService;
-
-    public UserDeviceAuthFilter(IUserGetService userService, IDeviceService deviceService)
-    {
-        _userService = userService;
-        _deviceService = deviceService;
-    }
-
     public void OnAuthorization(AuthorizationFilterContext context)
     {
         if (context.HttpContext.User.Identity is null || !context.HttpContext.User.Identity.IsAuthenticated)

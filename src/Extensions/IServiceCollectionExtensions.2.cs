@@ -22,7 +22,7 @@ using Prometheus;
 
 namespace telmeRex.API.Shared.Extensions
 {
-    public static class IServiceCollectionExtensions
+    public static partial class IServiceCollectionExtensions
     {
         public static void ConfigureHttpClientFactory(this IServiceCollection services, IConfiguration configuration)
         {

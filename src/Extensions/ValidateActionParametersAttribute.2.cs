@@ -13,7 +13,7 @@ using Microsoft.AspNetCore.Mvc.ModelBinding;
 
 namespace telmeRex.API.Shared.Extensions
 {
-    public class ValidateActionParametersAttribute : ActionFilterAttribute
+    public partial class ValidateActionParametersAttribute : ActionFilterAttribute
     {
         public override void OnActionExecuting(ActionExecutingContext context)
         {
@@ -29,21 +29,6 @@ namespace telmeRex.API.Shared.Extensions
             }
 
             base.OnActionExecuting(context);
-        }
-
-        private void EvaluateValidationAttributes(ParameterInfo parameter, object argument, ModelStateDictionary modelState)
-        {
-            var validationAttributes = parameter.CustomAttributes;
-
-            foreach (var validationAttribute in validationAttributes)
-            {
-                // Attributes that are not ValidationAttribute, such as binding-source markers,
-                // fail the type test and are skipped.
-                if (parameter.GetCustomAttribute(validationAttribute.AttributeType) is ValidationAttribute attributeInstance && !attributeInstance.IsValid(argument))
-                {
-                    modelState.AddModelError(parameter.Name, attributeInstance.FormatErrorMessage(parameter.Name));
-                }
-            }
         }
     }
 }

@@ -12,24 +12,8 @@ using System.Reflection;
 
 namespace telmeRex.API.Shared.Extensions
 {
-    public class ValidateActionParametersAttribute : ActionFilterAttribute
+    public partial class ValidateActionParametersAttribute : ActionFilterAttribute
     {
-        public override void OnActionExecuting(ActionExecutingContext context)
-        {
-            if (context.ActionDescriptor is ControllerActionDescriptor descriptor)
-            {
-                foreach (var parameter in descriptor.MethodInfo.GetParameters())
-                {
-                    // When a parameter has no bound value, argument stays null, so an attribute
-                    // such as Required reports the value as missing.
-                    context.ActionArguments.TryGetValue(parameter.Name, out var argument);
-
-                    EvaluateValidationAttributes(parameter, argument, context.ModelState);
-                }
-            }
-
-            base.OnActionExecuting(context);
-        }
         /// <summary>
         /// Each attribute type on the parameter is resolved to its instance. Attributes that are
         /// not validation attributes, such as binding-source markers, are skipped.

@@ -4,12 +4,8 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public class ApiAuthorizationData : IApiAuthorizationData
+    public partial class ApiAuthorizationData : IApiAuthorizationData
     {
-        public string Username { get; set; }
-
-        public string Password { get; set; }
-
         public bool IsAuthDataExists() => !string.IsNullOrWhiteSpace(Username) && !string.IsNullOrWhiteSpace(Password);
     }
 }

@@ -6,13 +6,11 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace telmeRex.API.Shared.Models;
 
-public class ApiAuthorizationData : IApiAuthorizationData
+public partial class ApiAuthorizationData : IApiAuthorizationData
 {
     [MaybeNull]
     public string Username { get; set; }
 
     [MaybeNull]
     public string Password { get; set; }
-    
-    public bool IsAuthDataExists() => !string.IsNullOrWhiteSpace(Username) && !string.IsNullOrWhiteSpace(Password);
 }

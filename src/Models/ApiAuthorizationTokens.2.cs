@@ -4,12 +4,8 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public class ApiAuthorizationTokens : IApiAuthorizationTokens
+    public partial class ApiAuthorizationTokens : IApiAuthorizationTokens
     {
-        public string AuthorizationToken { get; set; }
-
-        public string RefreshToken { get; set; }
-
         public bool IsTokensExists() => !string.IsNullOrWhiteSpace(AuthorizationToken) && !string.IsNullOrWhiteSpace(RefreshToken);
     }
 }

@@ -6,14 +6,11 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace telmeRex.API.Shared.Models;
 
-public class ApiAuthorizationTokens : IApiAuthorizationTokens
+public partial class ApiAuthorizationTokens : IApiAuthorizationTokens
 {
     [MaybeNull]
     public string AuthorizationToken { get; set; }
 
     [MaybeNull]
     public string RefreshToken { get; set; }
-    
-    public bool IsTokensExists() => !string.IsNullOrWhiteSpace(AuthorizationToken) &&
-                                    !string.IsNullOrWhiteSpace(RefreshToken);
 }

@@ -4,16 +4,8 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public class ApiDomainsSettings : IApiDomainsSettings, ITelmeRexApiDomainsSettings, ISlackApiSettings
+    public partial class ApiDomainsSettings : IApiDomainsSettings, ITelmeRexApiDomainsSettings, ISlackApiSettings
     {
-        public string RestaurantApi { get; set; }
-
-        // основное API
-        public string CoreApi { get; set; }
-
-        // вендинг API
-        public string VendingApi { get; set; }
-
         /// <summary>
         /// The webhook address becomes the client base address, and the token is appended to
         /// "services/".

@@ -6,7 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace telmeRex.API.Shared.Models;
 
-public class ApiDomainsSettings : IApiDomainsSettings, ITelmeRexApiDomainsSettings, ISlackApiSettings
+public partial class ApiDomainsSettings : IApiDomainsSettings, ITelmeRexApiDomainsSettings, ISlackApiSettings
 {
     [MaybeNull]
     public string RestaurantApi { get; set; }
@@ -22,11 +22,4 @@ public class ApiDomainsSettings : IApiDomainsSettings, ITelmeRexApiDomainsSettin
     
     [MaybeNull]
     public string RuCoreApi { get; set; }
-
-    /// <summary>
-    /// Unlike the address properties above, the two Slack values carry no MaybeNull annotation.
-    /// </summary>
-    public string SlackWebhookApi { get; set; }
-
-    public string SlackWebhookToken { get; set; }
 }

@@ -16,7 +16,7 @@ using Newtonsoft.Json;
 
 namespace telmeRex.API.Shared.Models
 {
-    public class ApiResult : IApiResult
+    public partial class ApiResult : IApiResult
     {
         private readonly int? _statusCode;
         private readonly string? _extendedCode;
@@ -85,47 +85,6 @@ namespace telmeRex.API.Shared.Models
             Message = message;
             Details = details;
             Code = code;
-        }
-
-        public TReturnType? Content<TReturnType>()
-        {
-            if (Details is null)
-                return default;
-
-            // Value types are unboxed, so Details must hold exactly that type; other types are
-            // parsed from Details.ToString(), which suits JSON text or a Newtonsoft token.
-            return typeof(TReturnType).IsValueType ? (TReturnType)Details : JsonConvert.DeserializeObject<TReturnType>(Details.ToString());
-        }
-
-        public ObjectResult ToObjectResult()
-        {
-            // Uses the stored status when present, else parses one from Code, which can throw.
-            return new ObjectResult(this)
-            {
-                StatusCode = _statusCode ?? (int)StatusCode()
-            };
-        }
-
-
-        public HttpStatusCode StatusCode()
-        {
-            // Only the text before the first dot counts, e.g. "404.12" gives 404; a null or
-            // non-numeric Code parses to 0, which HttpStatusCode does not define, so it throws.
-            var parsedCode = Code?.Split('.').First();
-            int.TryParse(parsedCode, out var httpCode);
-
-            if (Enum.IsDefined(typeof(HttpStatusCode), httpCode))
-            {
-                return (HttpStatusCode)httpCode;
-            }
-
-            throw new InvalidCastException($"Property {nameof(Code)}({Code}) have no HttpStatusCode to parse");
-        }
-
-        public string? ExtendedCode()
-        {
-            // E.g. "400.7" gives "7", while "400" gives null.
-            return _extendedCode ?? (Code?.Split('.').Length > 1 ? Code?.Split('.')[1] : null);
         }
     }
 }

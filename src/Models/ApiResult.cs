@@ -11,69 +11,8 @@ using Newtonsoft.Json;
 
 namespace telmeRex.API.Shared.Models;
 
-internal class ApiResult : IApiResult
+public partial class ApiResult : IApiResult
 {
-    private readonly int? _statusCode;
-    private readonly string _extendedCode;
-    private string _code;
-    private string _message;
-
-    internal ApiResult()
-    {
-    }
-    
-    internal ApiResult(ObjectResult objectResult)
-    {
-        _statusCode = objectResult.StatusCode;
-        // A Result value is unpacked: its status, when set, overrides the ObjectResult's, and its
-        // payload becomes Details. Any other value is used as Details as is.
-        if (objectResult.Value is Result result)
-        {
-            if (result.StatusCode != null)
-            {
-                _statusCode = result.StatusCode;
-            }
-            _extendedCode = result.ExtendedCode;
-            Details = result.ResultObject;
-            Message = result.Message;
-        }
-        else
-        {
-            Details = objectResult.Value;
-        }
-    }
-
-    internal ApiResult(StatusCodeResult statusCodeResult)
-    {
-        _statusCode = statusCodeResult.StatusCode;
-    }
-
-    internal ApiResult(string message = null, object details = null, string code = null)
-    {
-        _statusCode = 500;
-        Message = message;
-        Details = details;
-        Code = code;
-    }
-    
-    [JsonProperty("code")]
-    public string Code{
-        // An explicit code wins. Otherwise status 400 with extended code 12 gives 400.12, with no
-        // extended code gives 400.0, and with no status gives null.
-        get => _code ?? (_statusCode.HasValue ? $"{_statusCode}.{_extendedCode ?? "0"}" : null);
-        set => _code = value;
-    }
-
-    [JsonProperty("message")]
-    public string Message
-    {
-        get => _message ?? _statusCode.GetStatusCodeDescription();
-        set => _message = value;
-    }
-
-    [JsonProperty("details")]
-    public object Details { get; set; }
-
     public TReturnType Content<TReturnType>()
     {
         if (Details == null)
