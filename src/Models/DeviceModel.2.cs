@@ -3,14 +3,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public class DeviceModel
+    public partial class DeviceModel
     {
-        public int Id { get; set; }
-
-        public string SerialNumber { get; set; }
-
-        public bool IsQrPaymentActive { get; set; }
-
-        public bool IsDeleted { get; set; }
     }
 }

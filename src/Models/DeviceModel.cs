@@ -3,7 +3,7 @@
  */
 namespace telmeRex.API.Shared.Models;
 
-public class DeviceModel
+public partial class DeviceModel
 {
     public int Id { get; set; }
 

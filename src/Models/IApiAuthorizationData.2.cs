@@ -4,7 +4,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public interface IApiAuthorizationData
+    public partial interface IApiAuthorizationData
     {
         /// <summary>
         /// Логин

@@ -6,10 +6,6 @@ namespace telmeRex.API.Shared.Models;
 /// <summary>
 /// For closing login by login/password
 /// </summary>
-public interface IApiAuthorizationData
+public partial interface IApiAuthorizationData
 {
-    public string Username { get; set; }
-    public string Password { get; set; }
-
-    public bool IsAuthDataExists();
 }

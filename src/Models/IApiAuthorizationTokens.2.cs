@@ -4,7 +4,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public interface IApiAuthorizationTokens
+    public partial interface IApiAuthorizationTokens
     {
         /// <summary>
         /// Токен авторизации

@@ -3,10 +3,6 @@
  */
 namespace telmeRex.API.Shared.Models;
 
-public interface IApiAuthorizationTokens
+public partial interface IApiAuthorizationTokens
 {
-    string AuthorizationToken { get; set; }
-    string RefreshToken { get; set; }
-
-    bool IsTokensExists();
 }

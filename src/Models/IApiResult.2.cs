@@ -14,7 +14,7 @@ namespace telmeRex.API.Shared.Models
     /// Message set to Unauthorized; Message is the only settable member here, while Code and
     /// Details are read-only.
     /// </summary>
-    public interface IApiResult
+    public partial interface IApiResult
     {
         /// <summary>
         /// Код результата выполнения операции, для вывода в интерфейс

@@ -7,14 +7,6 @@ using System.Net;
 
 namespace telmeRex.API.Shared.Models;
 
-public interface IApiResult
+public partial interface IApiResult
 {
-    string Code { get; }
-    string Message { get; set; }
-    object Details { get; }
-
-    ObjectResult ToObjectResult();
-    TReturnType Content<TReturnType>();
-    HttpStatusCode StatusCode();
-    string ExtendedCode();
 }

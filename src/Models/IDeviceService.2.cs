@@ -4,8 +4,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public interface IDeviceService
+    public partial interface IDeviceService
     {
-        DeviceModel GetDevice(string serialNumber);
     }
 }

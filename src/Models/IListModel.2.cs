@@ -4,7 +4,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public interface IListModel<T>
+    public partial interface IListModel<T>
     {
         /// <summary>
         /// Количество всего записей в выборке

@@ -5,9 +5,6 @@ using System.Collections.Generic;
 
 namespace telmeRex.API.Shared.Models;
 
-public interface IListModel<T>
+public partial interface IListModel<T>
 {
-    int Total { get; }
-    int Page { get; set; }
-    IEnumerable<T> Items { get; set; }
 }

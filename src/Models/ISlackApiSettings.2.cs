@@ -3,7 +3,7 @@ namespace telmeRex.API.Shared.Models
     /// <summary>
     /// Настройки для отправки сообщения в Slack
     /// </summary>
-    public interface ISlackApiSettings
+    public partial interface ISlackApiSettings
     {
         /// <summary>
         /// Домен для отправки сообщения

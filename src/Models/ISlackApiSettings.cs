@@ -3,8 +3,6 @@
  */
 namespace telmeRex.API.Shared.Models;
 
-public interface ISlackApiSettings
+public partial interface ISlackApiSettings
 {
-    string SlackWebhookApi { get; set; }
-    string SlackWebhookToken { get; set; }
 }

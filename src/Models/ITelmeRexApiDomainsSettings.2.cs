@@ -3,7 +3,7 @@ namespace telmeRex.API.Shared.Models
     /// <summary>
     /// Настройки внутреннего взаимодействия компонентов
     /// </summary>
-    public interface ITelmeRexApiDomainsSettings
+    public partial interface ITelmeRexApiDomainsSettings
     {
         /// <summary>
         /// Домен интерфейсов системы

@@ -4,15 +4,16 @@
  */
 namespace telmeRex.API.Shared.Models;
 
-public interface ITelmeRexApiDomainsSettings
+public partial interface ITelmeRexApiDomainsSettings
 {
-    public string RestaurantApi { get; set; }
-
-    public string CoreApi { get; set; }
-
-    public string VendingApi { get; set; }
-
     public string ByCoreApi { get; set; }
 
     public string RuCoreApi { get; set; }
+}
+
+/// <summary>
+/// The domain settings that the service clients take; ITelmeRexApiDomainsSettings holds its members.
+/// </summary>
+public interface IApiDomainsSettings : ITelmeRexApiDomainsSettings
+{
 }

@@ -3,8 +3,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public interface IUserGetService
+    public partial interface IUserGetService
     {
-        UserModel GetByUserName(string username);
     }
 }

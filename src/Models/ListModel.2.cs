@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace telmeRex.API.Shared.Models
 {
-    public class ListModel<T> : IListModel<T>
+    public partial class ListModel<T> : IListModel<T>
     {
         public ListModel(IEnumerable<T> items) : this()
         {

@@ -4,7 +4,7 @@
  */
 namespace telmeRex.API.Shared.Models
 {
-    public class Result
+    public partial class Result
     {
         internal int? StatusCode { get; }
 

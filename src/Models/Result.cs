@@ -4,21 +4,6 @@
  */
 namespace telmeRex.API.Shared.Models;
 
-public class Result
+public partial class Result
 {
-    public Result(object details = null, string message = null, string extendedCode = null, int? statusCode = null)
-    {
-        ResultObject = details;
-        Message = message;
-        ExtendedCode = extendedCode;
-        StatusCode = statusCode;
-    }
-    
-    internal int? StatusCode { get; }
-     
-    internal string ExtendedCode { get; }
-     
-    internal string Message { get; }
-     
-    internal object ResultObject { get; }
 }

@@ -6,7 +6,7 @@ using System;
 
 namespace telmeRex.API.Shared.Models;
 
-public class UserModel
+public partial class UserModel
 {
     public int Id { get; set; }
 

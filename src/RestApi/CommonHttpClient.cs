@@ -164,15 +164,6 @@ public abstract partial class CommonHttpClient
         return DeserializeFunc<TReturningResult>(responseFromServer);
     }
 
-    protected virtual TReturningResult DeserializeFunc<TReturningResult>(string responseFromServer)
-    {
-        // When TReturningResult is string, the raw body is returned unchanged and plain text is
-        // never parsed as JSON; any other type is parsed with Newtonsoft.Json.
-        return typeof(TReturningResult) == typeof(string)
-            ? (TReturningResult)Convert.ChangeType(responseFromServer, typeof(TReturningResult))
-            : JsonConvert.DeserializeObject<TReturningResult>(responseFromServer);
-    }
-
     public void SetAuthorizationBearerHeader(string authHeaderValue)
     {
         // Replaces any earlier Authorization default header on the shared HttpClient.

@@ -6,13 +6,8 @@ using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public sealed class CoreApiHttpClient : TelmeRexApiHttpClient
+public sealed partial class CoreApiHttpClient : TelmeRexApiHttpClient
 {
-    protected override string BaseAddress => ApiDomainsSettings.CoreApi;
-
-    public CoreApiHttpClient(HttpClient httpClient, IApiDomainsSettings apiDomainsSettings, IApiAuthorizationTokens tokens, IApiAuthorizationData authorizationData)
-        : base(httpClient, apiDomainsSettings, tokens, authorizationData) { }
-
     /// <summary>
     /// Hides the inherited ApiResult Post with a two-argument form. It throws on an error status,
     /// skips the retry policy and returns the body parsed straight into TReturnType.

@@ -15,7 +15,7 @@ using telmeRex.Common;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public sealed class CoreApiHttpClient : TelmeRexApiHttpClient
+public sealed partial class CoreApiHttpClient : TelmeRexApiHttpClient
 {
     protected override string BaseAddress => ApiDomainsSettings.CoreApi;
 
@@ -25,14 +25,6 @@ public sealed class CoreApiHttpClient : TelmeRexApiHttpClient
         IApiAuthorizationData authorizationData)
         : base(httpClient, apiDomainsSettings, tokens, authorizationData)
     {
-    }
-
-    // This wrapper method is only for backward compatibility
-    [Obsolete("Only for v1 without ApiResult return type")]
-    public async Task<TReturnType> Post<T, TReturnType>(T data, string url)
-    {
-        // Calls the four-argument Post, requiring a success status and using no retry policy.
-        return await Post<T, TReturnType>(data, url, true, false);
     }
 
     public async Task<ApiResultWrapper<PaymentOpportunityModel>> CheckCustomerPaymentOpportunityAsync(decimal sum,

@@ -1,9 +1,14 @@
+/*
+ * Enumerates HTTP methods, each carrying a Description attribute with a readable explanation.
+ */
 using System.ComponentModel;
 
 namespace telmeRex.API.Shared.RestApi;
 
 /// <summary>
 /// Enum describing HTTP verbs.
+/// Each value is a distinct power of two from 1 to 64, so members can be combined as bits.
+/// Declaration order differs from value order: Head is 16, Patch 32 and Options 64.
 /// </summary>
 public enum HttpVerbs
 {

@@ -10,18 +10,8 @@ using Newtonsoft.Json.Linq;
 
 namespace telmeRex.API.Shared.RestApi;
 
-[Obsolete("Use Http Client Shared class instead")]
-public sealed class RestApiCommonRequests : RestApiRequests
+public sealed partial class RestApiCommonRequests : RestApiRequests
 {
-    #region GET request
-    
-    public static T Get<T>(string apiUrl, string url, KeyValuePair<string, string>? header = null) where T : class
-    {
-        return SendRequest<T, T>(null, HttpVerbs.Get, apiUrl, url, header);
-    }
-    
-    #endregion
-    
     #region POST request
     
     public static TReturnedType Post<T, TReturnedType>(T? data, string apiUrl, string url) where T : class

@@ -12,19 +12,13 @@ using System.IO;
 using System.Net;
 using System.Text;
 using Microsoft.AspNetCore.Http;
-using telmeRex.Utils;
+using telmeRex.Common;
 using Newtonsoft.Json;
 
 namespace telmeRex.API.Shared.RestApi
 {
-    public abstract class RestApiRequests
+    public abstract partial class RestApiRequests
     {
-        /// <summary>
-        /// Lets a caller parse the raw response text itself when plain JsonConvert deserialization
-        /// into T does not fit.
-        /// </summary>
-        protected delegate T Deserialize<out T>(string responseFromServer);
-
         /// <summary>
         /// Returns default(T) when the reply is not 200 OK or has no body stream; a null data only
         /// matters for POST, where it sends no body.
@@ -126,26 +120,6 @@ namespace telmeRex.API.Shared.RestApi
             serializer.Serialize(jsonWriter, value);
 
             return sw.ToString();
-        }
-
-        /// <summary>
-        /// When request is null or lacks the header, a pair is still returned with no value; null
-        /// comes back only if an ArgumentNullException is thrown.
-        /// </summary>
-        public static KeyValuePair<string, string>? GetResponseJwtAuthentication(HttpRequest? request)
-        {
-            try
-            {
-                var authHeaderValue = new Microsoft.Extensions.Primitives.StringValues();
-
-                request?.Headers.TryGetValue("Authorization", out authHeaderValue);
-
-                return new KeyValuePair<string, string>("Authorization", authHeaderValue);
-            }
-            catch (ArgumentNullException)
-            {
-                return null;
-            }
         }
     }
 }

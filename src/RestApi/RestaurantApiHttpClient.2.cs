@@ -7,10 +7,6 @@ using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public sealed class RestaurantApiHttpClient : TelmeRexApiHttpClient
+public sealed partial class RestaurantApiHttpClient : TelmeRexApiHttpClient
 {
-    protected override string BaseAddress => ApiDomainsSettings.RestaurantApi;
-
-    public RestaurantApiHttpClient(HttpClient httpClient, IApiDomainsSettings apiDomainsSettings, IApiAuthorizationTokens tokens, IApiAuthorizationData authorizationData)
-        : base(httpClient, apiDomainsSettings, tokens, authorizationData) { }
 }

@@ -7,7 +7,7 @@ using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public sealed class RestaurantApiHttpClient : TelmeRexApiHttpClient
+public sealed partial class RestaurantApiHttpClient : TelmeRexApiHttpClient
 {
     protected override string BaseAddress => ApiDomainsSettings.RestaurantApi;
 

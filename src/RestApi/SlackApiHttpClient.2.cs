@@ -11,7 +11,7 @@ using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public class SlackApiHttpClient : CommonHttpClient
+public partial class SlackApiHttpClient : CommonHttpClient
 {
     protected readonly ISlackApiSettings ApiSettings;
 
@@ -37,10 +37,4 @@ public class SlackApiHttpClient : CommonHttpClient
             HttpClient.BaseAddress = new System.Uri(BaseAddress);
         }
     }
-
-    private async Task<string> Post<T>(T data, string url) =>
-        await Post<T, string>(data, url, true, false);
-
-    public async Task<string> SendWebhookMessage(string message, string channel, string username) =>
-        await Post(new { channel, username, text = message }, "services/" + ApiSettings.SlackWebhookToken);
 }

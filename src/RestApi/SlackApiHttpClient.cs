@@ -7,31 +7,8 @@ using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi
 {
-    public class SlackApiHttpClient : CommonHttpClient
+    public partial class SlackApiHttpClient : CommonHttpClient
     {
-        protected readonly ISlackApiSettings ApiSettings;
-
-        protected virtual string BaseAddress => ApiSettings.SlackWebhookApi;
-
-        public SlackApiHttpClient(
-            HttpClient httpClient,
-            ISlackApiSettings apiSettings
-        ) : base(httpClient)
-        {
-            ApiSettings = apiSettings;
-            ConfigureHttpClient();
-        }
-
-        private void ConfigureHttpClient()
-        {
-            // A blank setting leaves BaseAddress unset instead of handing an empty string to the
-            // Uri constructor.
-            if (!string.IsNullOrWhiteSpace(BaseAddress))
-            {
-                HttpClient.BaseAddress = new Uri(BaseAddress);
-            }
-        }
-
         private async Task<string> Post<T>(T data, string url)
         {
             return await Post<T, string>(data, url, true);

@@ -15,34 +15,8 @@ using System.Net;
 
 namespace telmeRex.API.Shared.RestApi
 {
-    public abstract class TelmeRexApiHttpClient : CommonHttpClient
+    public abstract partial class TelmeRexApiHttpClient : CommonHttpClient
     {
-        protected readonly IApiDomainsSettings ApiDomainsSettings;
-        private readonly IApiAuthorizationTokens _tokens;
-        private readonly IApiAuthorizationData _authorizationData;
-
-        protected virtual string BaseAddress => string.Empty;
-
-        public TelmeRexApiHttpClient(
-            HttpClient httpClient,
-            IApiDomainsSettings apiDomainsSettings,
-            IApiAuthorizationTokens tokens,
-            IApiAuthorizationData authorizationData
-        ) : base(httpClient)
-        {
-            // This must be assigned before ConfigureHttpClient, because derived BaseAddress
-            // overrides read ApiDomainsSettings and would otherwise see null.
-            ApiDomainsSettings = apiDomainsSettings;
-            ConfigureHttpClient();
-            _tokens = tokens;
-            _authorizationData = authorizationData;
-        }
-
-        private void ConfigureHttpClient()
-        {
-            HttpClient.BaseAddress = new Uri(BaseAddress);
-        }
-
         /// <summary>
         /// RetryAsync with no count retries once, so a second 401 after re-authenticating goes back
         /// to the caller. When no authorization data was injected, the handler does nothing and the
@@ -129,7 +103,7 @@ namespace telmeRex.API.Shared.RestApi
                 SetAuthorizationBearerHeader(_tokens.AuthorizationToken);
             }
 
-            return await Post<T, ApiResult>(data, url, shouldBeRetried: true);
+            return await Post<T, ApiResult>(data, url, useRetryPolicy: true);
         }
 
         public async Task<IApiResult> GetWithRetry(string url)
@@ -139,7 +113,7 @@ namespace telmeRex.API.Shared.RestApi
                 SetAuthorizationBearerHeader(_tokens.AuthorizationToken);
             }
 
-            return await Get<ApiResult>(url, shouldBeRetried: true);
+            return await Get<ApiResult>(url, useRetryPolicy: true);
         }
 
         public async Task<IApiResult> PutWithRetry<T>(T data, string url)
@@ -149,7 +123,7 @@ namespace telmeRex.API.Shared.RestApi
                 SetAuthorizationBearerHeader(_tokens.AuthorizationToken);
             }
 
-            return await Put<T, ApiResult>(data, url, shouldBeRetried: true);
+            return await Put<T, ApiResult>(data, url, useRetryPolicy: true);
         }
     }
 }

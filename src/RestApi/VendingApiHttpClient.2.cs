@@ -9,13 +9,8 @@ using telmeRex.API.Shared.Models.Vending;
 
 namespace telmeRex.API.Shared.RestApi;
 
-public sealed class VendingApiHttpClient : TelmeRexApiHttpClient
+public sealed partial class VendingApiHttpClient : TelmeRexApiHttpClient
 {
-    protected override string BaseAddress => ApiDomainsSettings.VendingApi;
-
-    public VendingApiHttpClient(HttpClient httpClient, IApiDomainsSettings apiDomainsSettings, IApiAuthorizationTokens tokens, IApiAuthorizationData authorizationData)
-        : base(httpClient, apiDomainsSettings, tokens, authorizationData) { }
-
     public async Task<VendingDishListResponse?> GetActiveMenu(Guid vendingId)
     {
         // Get does not throw on an error status, so the outcome is decided here. NotFound gives

@@ -7,15 +7,6 @@ using Microsoft.AspNetCore.Mvc.ApplicationModels;
 
 namespace telmeRex.API.Shared.Swagger;
 
-public class ApiExplorerGroupPerVersionConvention : IControllerModelConvention
+public partial class ApiExplorerGroupPerVersionConvention : IControllerModelConvention
 {
-    public void Apply(ControllerModel controller)
-    {
-        var groupName = controller.ControllerType.Namespace?.Split('.').Last();
-        
-        foreach (var action in controller.Actions)
-        {
-            action.ApiExplorer.GroupName = groupName;
-        }
-    }
 }

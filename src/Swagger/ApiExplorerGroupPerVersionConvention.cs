@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Mvc.ApplicationModels;
 
 namespace telmeRex.API.Shared.Swagger
 {
-    public class ApiExplorerGroupPerVersionConvention : IControllerModelConvention
+    public partial class ApiExplorerGroupPerVersionConvention : IControllerModelConvention
     {
         public void Apply(ControllerModel controller)
         {

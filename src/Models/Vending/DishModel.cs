@@ -9,7 +9,7 @@ using telmeRex.Common.Nutrition;
 
 namespace telmeRex.API.Shared.Models.Vending;
 
-public class DishModel
+public partial class DishModel
 {
     public Guid Id { get; set; }
     public int LegacyId { get; set; }

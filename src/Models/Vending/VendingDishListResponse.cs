@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace telmeRex.API.Shared.Models.Vending;
 
-public class VendingDishListResponse
+public partial class VendingDishListResponse
 {
     public string Name { get; set; }
 
