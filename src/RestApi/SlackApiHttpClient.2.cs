@@ -7,6 +7,8 @@
 
 using System.Net.Http;
 using System.Threading.Tasks;
+using Polly;
+using Polly.Retry;
 using telmeRex.API.Shared.Models;
 
 namespace telmeRex.API.Shared.RestApi;
@@ -37,4 +39,10 @@ public partial class SlackApiHttpClient : CommonHttpClient
             HttpClient.BaseAddress = new System.Uri(BaseAddress);
         }
     }
+
+    /// <summary>
+    /// Webhook messages are posted once, so this policy repeats nothing.
+    /// </summary>
+    public override AsyncRetryPolicy<HttpResponseMessage> PollyRetryPolicy() =>
+        Policy.HandleResult<HttpResponseMessage>(_ => false).RetryAsync(0);
 }

@@ -137,7 +137,7 @@ public class V3ConformityDocument
 }
 
 /// <summary>
-/// Named group of V3TagItem entries. SelectSeveralTags reads as false when it is absent.
+/// Named group of V3CustomerTagGroupItem entries. SelectSeveralTags reads as false when it is absent.
 /// </summary>
 public class V3CustomerTagGroup
 {
@@ -151,7 +151,7 @@ public class V3CustomerTagGroup
     public bool SelectSeveralTags { get; init; }
 
     [JsonPropertyName("items")]
-    public List<V3TagItem> Items { get; init; } = new();
+    public List<V3CustomerTagGroupItem> Items { get; init; } = new();
 }
 
 /// <summary>

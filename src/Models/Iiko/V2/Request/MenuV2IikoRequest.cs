@@ -1,0 +1,16 @@
+/*
+ * Body of the v2 read of one menu by its id for the given organizations.
+ */
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+
+namespace telmeRex.API.Shared.Models.Iiko.V2.Request;
+
+public class MenuV2IikoRequest
+{
+    [JsonPropertyName("externalMenuId")]
+    public string ExternalMenuId { get; init; }
+
+    [JsonPropertyName("organizationIds")]
+    public List<string> OrganizationIds { get; init; } = new();
+}
