@@ -1,0 +1,7 @@
+namespace telmeRex.Stubs
+{
+    public static class VaultStub
+    {
+        public static void Map(WebApplication app, IConfiguration config) { }
+    }
+}
