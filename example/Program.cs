@@ -1,9 +1,24 @@
 // The example service: wires the shared library as a telmeRex web service does.
+using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.IdentityModel.Tokens;
+using telmeRex.API.Shared.Auth;
 using telmeRex.API.Shared.Extensions;
 using telmeRex.API.Shared.Models;
 using telmeRex.API.Shared.RestApi;
+using telmeRex.API.Shared.Swagger;
+using telmeRex.Example;
 
-var builder = WebApplication.CreateBuilder(args);
+var builder = WebApplication.CreateBuilder(args.Where(a => a != "sign-token").ToArray());
+var authSettings = builder.Services.AddAuthOptions(builder.Configuration);
+
+// `dotnet run --project example -- sign-token <name> <role> <minutes> [claim=value ...]` prints
+// a token signed with the configured key, for calling the example's own routes.
+if (args.FirstOrDefault() == "sign-token")
+{
+    Console.WriteLine(TokenSigner.Sign(authSettings, args[1], args[2], double.Parse(args[3]),
+        args.Skip(4).Select(c => (c.Split('=')[0], c.Split('=', 2)[1])).ToArray()));
+    return;
+}
 
 builder.Services.AddIikoClient(builder.Configuration);
 
@@ -17,14 +32,37 @@ builder.Services.AddHttpClient<ByApiHttpClient>().AddHeaderPropagation();
 builder.Services.AddHttpClient<RuApiHttpClient>().AddHeaderPropagation();
 builder.Services.AddHttpClient<VendingApiHttpClient>().AddHeaderPropagation();
 builder.Services.AddHttpClient<SlackApiHttpClient>();
+
+// JWT bearer validated with the configured keys, with the library's token-lifetime rule and
+// challenge; the users and devices that the auth filters check are handed in here.
+builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
+{
+    options.TokenValidationParameters = new TokenValidationParameters
+    {
+        ValidIssuer = authSettings.Issuer,
+        ValidAudience = authSettings.Audience,
+#pragma warning disable CS0618 // the old key still validates tokens signed before NewKey
+        IssuerSigningKeys = [authSettings.GetNewSymmetricSecurityKey(), authSettings.GetSymmetricSecurityKey()]
+#pragma warning restore CS0618
+    };
+    JwtBearerEventsExtension.SetEvents(options, builder.Configuration);
+});
+builder.Services.AddSingleton<IUserGetService, ExampleUserGetService>();
+builder.Services.AddSingleton<IDeviceService, ExampleDeviceService>();
+builder.Services.AddHttpContextAccessor();
+builder.Services.AddUserAccessor();
+
 builder.Services.AddControllers(options =>
 {
     options.Filters.Add<ExceptionResultFilter>();
     options.Filters.Add<ActionResultFormatFilter>();
+    options.Conventions.Add(new ApiExplorerGroupPerVersionConvention());
 });
 
 var app = builder.Build();
 app.UseHeaderPropagation();
+app.UseAuthentication();
+app.UseAuthorization();
 app.MapControllers();
 app.Run();
 
