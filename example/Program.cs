@@ -6,9 +6,13 @@ using telmeRex.API.Shared.Extensions;
 using telmeRex.API.Shared.Models;
 using telmeRex.API.Shared.RestApi;
 using telmeRex.API.Shared.Swagger;
+using telmeRex.API.Shared.Vault;
 using telmeRex.Example;
 
 var builder = WebApplication.CreateBuilder(args.Where(a => a != "sign-token").ToArray());
+// Vault:Team is required; unless ASPNETCORE_ENVIRONMENT is Local, the settings of this project and
+// environment are then read from Vault at VAULT_ADDRESS.
+builder.Configuration.AddVaultConfiguration(typeof(Program).Assembly);
 var authSettings = builder.Services.AddAuthOptions(builder.Configuration);
 
 // `dotnet run --project example -- sign-token <name> <role> <minutes> [claim=value ...]` prints
@@ -31,7 +35,16 @@ builder.Services.AddHttpClient<RestaurantApiHttpClient>().AddHeaderPropagation()
 builder.Services.AddHttpClient<ByApiHttpClient>().AddHeaderPropagation();
 builder.Services.AddHttpClient<RuApiHttpClient>().AddHeaderPropagation();
 builder.Services.AddHttpClient<VendingApiHttpClient>().AddHeaderPropagation();
-builder.Services.AddHttpClient<SlackApiHttpClient>();
+// Slack's address and timeout come from HttpClients:Slack.
+builder.Services.AddServiceHttpClient<SlackApiHttpClient, SlackApiHttpClient>("Slack");
+
+// The message bus on RabbitMQ, with the example's consumers; DefaultQueueConsumer listens on the
+// queue that IMessageBus.Send writes to.
+builder.Services.AddRabbitMq(builder.Configuration, x =>
+{
+    x.AddConsumer<ExampleMessageConsumer>();
+    x.AddConsumer<DefaultQueueConsumer>().Endpoint(e => e.Name = "telmerex-default");
+});
 
 // JWT bearer validated with the configured keys, with the library's token-lifetime rule and
 // challenge; the users and devices that the auth filters check are handed in here.
@@ -60,6 +73,7 @@ builder.Services.AddControllers(options =>
 });
 
 var app = builder.Build();
+app.AddMetricsService();
 app.UseHeaderPropagation();
 app.UseAuthentication();
 app.UseAuthorization();

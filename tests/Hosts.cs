@@ -1,13 +1,41 @@
 // Test helpers: start a stand-in of stubs/ on a free local port, and the example app with settings.
 using System.Net.Http.Json;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using telmeRex.Stubs;
 
+// The Vault tests change process environment variables that every example host reads at start.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace telmeRex.API.Shared.Tests
 {
+    // The library's Vault configuration reads ASPNETCORE_ENVIRONMENT itself: the example hosts run
+    // as Local unless a test sets other variables for a while.
+    public sealed class EnvironmentVariables : IDisposable
+    {
+        private readonly Dictionary<string, string?> before = new();
+
+        [ModuleInitializer]
+        internal static void RunAsLocal() => Environment.SetEnvironmentVariable("ASPNETCORE_ENVIRONMENT", "Local");
+
+        public EnvironmentVariables(params (string Name, string Value)[] variables)
+        {
+            foreach (var (name, value) in variables)
+            {
+                before[name] = Environment.GetEnvironmentVariable(name);
+                Environment.SetEnvironmentVariable(name, value);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var (name, value) in before) Environment.SetEnvironmentVariable(name, value);
+        }
+    }
+
     public sealed class StandIn : IAsyncDisposable
     {
         private readonly WebApplication app;

@@ -20,7 +20,7 @@ namespace telmeRex.API.Shared.Tests
                 ("ApiDomainsSettings:ByCoreApi", Stub.Url + "by-api/"),
                 ("ApiDomainsSettings:RuCoreApi", Stub.Url + "ru-api/"),
                 ("ApiDomainsSettings:VendingApi", Stub.Url + "vending-api/"),
-                ("ApiDomainsSettings:SlackWebhookApi", Stub.Url + "slack/"));
+                ("HttpClients:Slack:BaseAddress", Stub.Url + "slack/"));
             Http = Example.CreateClient();
         }
 

@@ -51,11 +51,11 @@ public class VaultConfigurationProvider : ConfigurationProvider
 
     private async Task LoadSecrets(IVaultClient client)
     {
-        // Takes the second dot-separated part of the assembly's full name. It inserts a hyphen
+        // Takes the second dot-separated part of the assembly's simple name. It inserts a hyphen
         // before each inner capital that starts a word or follows a lowercase letter, then
         // lowercases the result. For example, RestaurantApi becomes restaurant-api and CoreAPI
         // becomes core-api.
-        var projectName = Regex.Replace((_assembly ?? Assembly.GetEntryAssembly()!).FullName!.Split('.')[1], "(?<!^)([A-Z][a-z]|(?<=[a-z])[A-Z])", "-$1").ToLower();
+        var projectName = Regex.Replace((_assembly ?? Assembly.GetEntryAssembly()!).GetName().Name!.Split('.')[1], "(?<!^)([A-Z][a-z]|(?<=[a-z])[A-Z])", "-$1").ToLower();
         // With Team ops, a project part of RestaurantApi and environment Production, the path is
         // ops/telmerex-restaurant-api/production/config, read under the services mount. A missing
         // ASPNETCORE_ENVIRONMENT throws here, outside the try block, so that error is not wrapped.
