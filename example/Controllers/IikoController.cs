@@ -61,8 +61,11 @@ namespace telmeRex.Example.Controllers
         [HttpGet("v2/menus")]
         public async Task<IActionResult> Menus() => Ok(await V2Session.V2.GetMenusAsync(IikoUrl("api/2/menu")));
 
+        // The V2 menu call is obsolete but still served; its warning would land in `sign-token`'s output.
+#pragma warning disable CS0618
         [HttpPost("v2/menu")]
         public async Task<IActionResult> MenuV2(MenuV2IikoRequest request) => Ok(await V2Session.V2.GetMenuByIdAsync(IikoUrl("api/2/menu/by_id"), request));
+#pragma warning restore CS0618
 
         [HttpPost("v3/menu")]
         public async Task<IActionResult> MenuV3(MenuV3IikoRequest request) => Ok(await V2Session.V3.GetMenuByIdAsync(IikoUrl("api/3/menu/by_id"), request));
