@@ -2,9 +2,11 @@
 using System.Net.Http.Json;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
+using MassTransit;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 using telmeRex.Stubs;
 
 // The Vault tests change process environment variables that every example host reads at start.
@@ -62,6 +64,9 @@ namespace telmeRex.API.Shared.Tests
             new WebApplicationFactory<Program>().WithWebHostBuilder(builder =>
             {
                 builder.UseEnvironment("Local");
+                // A bus still starting when its host is disposed goes on consuming with a disposed
+                // provider, so each host waits for its bus before it serves.
+                builder.ConfigureServices(services => services.Configure<MassTransitHostOptions>(o => o.WaitUntilStarted = true));
                 foreach (var (key, value) in settings) builder.UseSetting(key, value);
             });
 
