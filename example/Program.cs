@@ -20,7 +20,7 @@ var authSettings = builder.Services.AddAuthOptions(builder.Configuration);
 if (args.FirstOrDefault() == "sign-token")
 {
     Console.WriteLine(TokenSigner.Sign(authSettings, args[1], args[2], double.Parse(args[3]),
-        args.Skip(4).Select(c => (c.Split('=')[0], c.Split('=', 2)[1])).ToArray()));
+        args.Skip(4).Select(c => c.Split('=', 2)).Select(p => (p[0], p[1])).ToArray()));
     return;
 }
 
