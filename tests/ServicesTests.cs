@@ -134,6 +134,11 @@ namespace telmeRex.API.Shared.Tests
             var access = login.GetProperty("access_token").GetString()!;
             var restaurants = await (await Http.SendAsync(With(new HttpRequestMessage(HttpMethod.Get, "services/legacy/restaurant/v3/restaurants"), access))).Json();
             Assert.Equal(2, restaurants.GetArrayLength());
+
+            // The posted body keeps a password that is not plain ASCII.
+            await using var stub = new StandIn("services", "Services:Password=clé-secrète");
+            await using var example = Example.With(("ApiDomainsSettings:CoreApi", stub.Url + "core-api/"), ("ServiceAccount:Password", "clé-secrète"));
+            await (await example.CreateClient().PostAsync("services/legacy/login", null)).Json();
         }
     }
 }

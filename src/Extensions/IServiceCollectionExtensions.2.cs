@@ -76,7 +76,7 @@ namespace telmeRex.API.Shared.Extensions
             where TImplementation : class, TClient
         {
             var serviceName = string.IsNullOrEmpty(name)
-                ? typeof(TClient).Name.TrimStart('I')
+                ? (typeof(TClient).Name.StartsWith('I') ? typeof(TClient).Name[1..] : typeof(TClient).Name)
                 : name;
 
             // This delegate runs each time a client is created, not at registration, so a bad

@@ -42,7 +42,7 @@ public sealed partial class CoreApiHttpClient : TelmeRexApiHttpClient
             url += $"&&userId={userId}";
         // The Z is literal text whatever the value's Kind, so callers must pass a UTC time.
         if (dateTimeUtc.HasValue)
-            url += $"&dateTimeUtc={dateTimeUtc:yyyy-MM-ddTHH:mm:ssZ}";
+            url += $"&dateTimeUtc={dateTimeUtc.Value.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture)}";
 
         return new ApiResultWrapper<PaymentOpportunityModel>(await GetWithRetry(url));
     }

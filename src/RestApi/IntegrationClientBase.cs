@@ -159,9 +159,9 @@ public partial class IntegrationClientBase<T>
             // Passing true asks the provider to drop any cached token and obtain a new one.
             return await authenticate(true, cancellationToken);
         }
-        catch (Exception exception)
+        catch (Exception exception) when (exception is not OperationCanceledException || !cancellationToken.IsCancellationRequested)
         {
-            // Any exception, cancellation included, is logged and turned into null. SendRequest
+            // Any exception but the caller's cancellation is logged and turned into null. SendRequest
             // then falls through and throws the original 401 as an error.
             LogReauthenticationFailed(exception.GetType().Name, exception.Message);
             return null;

@@ -54,14 +54,14 @@ namespace telmeRex.API.Shared.RestApi
 
                 if (method == HttpVerbs.Post)
                 {
-                    request.Expect = "application/json";
+                    request.Accept = "application/json";
                     request.ContentType = "application/json";
                     request.Method = "POST";
 
                     if (data is not null)
                     {
                         var requestData = SerializeWithoutQuote(data);
-                        var dataBytes = Encoding.ASCII.GetBytes(requestData);
+                        var dataBytes = Encoding.UTF8.GetBytes(requestData);
                         // ContentLength is set from the byte count before the request stream is
                         // opened and written.
                         request.ContentLength = dataBytes.Length;
@@ -105,6 +105,11 @@ namespace telmeRex.API.Shared.RestApi
                     $"[Message: {e.Message}] "
                     , e
                 );
+            }
+            finally
+            {
+                // Closing the response also closes its stream and reader when a read or parse threw.
+                response?.Close();
             }
             return result;
         }

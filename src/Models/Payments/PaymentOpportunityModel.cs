@@ -4,6 +4,7 @@
  * as preformatted text.
  */
 using System;
+using System.Globalization;
 
 namespace telmeRex.API.Shared.Models.Payments;
 
@@ -63,7 +64,7 @@ public class PaymentOpportunityModel
         PurseSum = purseSum;
         // The format writes Z as a literal and converts nothing, so nowUtc must already be UTC or
         // the text names the wrong zone. Fractions of a second are dropped.
-        SumDateTimeUtc = nowUtc.ToString("yyyy-MM-ddTHH:mm:ssZ");
+        SumDateTimeUtc = nowUtc.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
         HasBindingCard = hasBindingCard;
         IsAllowToBindCard = isAllowToBindCard;
         HasBankDebt = hasBankDebt;
