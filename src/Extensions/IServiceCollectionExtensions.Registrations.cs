@@ -85,11 +85,11 @@ namespace telmeRex.API.Shared.Extensions
             {
                 var config = provider.GetRequiredService<IConfiguration>();
                 
-                var config2 = config.GetSection($"HttpClients:{serviceName}");
-                if (!config2.Exists())
+                var clientSection = config.GetSection($"HttpClients:{serviceName}");
+                if (!clientSection.Exists())
     throw new InvalidOperationException($"Configuration section 'HttpClients:{serviceName}' not found");
 
-var clientConfig = config2.Get<HttpClientConfig>();
+var clientConfig = clientSection.Get<HttpClientConfig>();
 if (clientConfig == null)
     throw new InvalidOperationException($"Invalid configuration for 'HttpClients:{serviceName}'");
 

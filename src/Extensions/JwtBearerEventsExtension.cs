@@ -59,12 +59,12 @@ namespace telmeRex.API.Shared.Extensions
                     var regularTokenLifeMins = configuration.GetSection("ServicesSettings:AuthSettings")
                         .GetValue<int>("RegularTokenLifeMinutes");
 
-                    TimeSpan sec = context.SecurityToken.ValidTo - NDateTime.UtcNow;
+                    TimeSpan timeLeft = context.SecurityToken.ValidTo - NDateTime.UtcNow;
 
                     // Example: with RegularTokenLifeMinutes 15, a token expiring in 10 minutes
                     // passes here, while one expiring in 60 counts as long-lived and must be
                     // exempt.
-                    if (sec.TotalMinutes <= regularTokenLifeMins)
+                    if (timeLeft.TotalMinutes <= regularTokenLifeMins)
                         return Task.CompletedTask;
 
                     // Both JWT handler token types are unpacked; any other type yields null, skips

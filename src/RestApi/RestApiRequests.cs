@@ -77,19 +77,19 @@ namespace telmeRex.API.Shared.RestApi
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var sReceiveStream = response.GetResponseStream();
+                    var receiveStream = response.GetResponseStream();
 
-                    if (sReceiveStream != null)
+                    if (receiveStream != null)
                     {
-                        var sReadStream = new StreamReader(sReceiveStream);
-                        var executeSqlResponse = sReadStream.ReadToEnd();
+                        var readStream = new StreamReader(receiveStream);
+                        var responseFromServer = readStream.ReadToEnd();
 
                         // A supplied parser takes priority over JsonConvert.
                         result = deserializeFunc is null
-                            ? JsonConvert.DeserializeObject<T>(executeSqlResponse)
-                            : deserializeFunc(executeSqlResponse);
+                            ? JsonConvert.DeserializeObject<T>(responseFromServer)
+                            : deserializeFunc(responseFromServer);
 
-                        sReadStream.Close();
+                        readStream.Close();
                     }
                 }
 
