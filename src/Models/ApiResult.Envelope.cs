@@ -81,7 +81,7 @@ namespace telmeRex.API.Shared.Models
         /// </summary>
         public ApiResult(string? message = null, object? details = null, string? code = null)
         {
-            _statusCode = 500;
+            _statusCode = (int)HttpStatusCode.InternalServerError;
             Message = message;
             Details = details;
             Code = code;

@@ -33,7 +33,7 @@ public partial class ApiResult : IApiResult
         var result = new ObjectResult(this);
         // When no status is stored, it is parsed from Code, so 201.3 gives 201. This throws if
         // Code cannot be parsed.
-        result.StatusCode = (int?)(_statusCode ?? (int)StatusCode());
+        result.StatusCode = _statusCode ?? (int)StatusCode();
         return result;
     }
 
